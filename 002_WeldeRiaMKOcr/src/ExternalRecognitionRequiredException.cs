@@ -1,0 +1,9 @@
+using System;
+
+namespace WeldeRia.MK.Ocr {
+	[Serializable]
+	public class ExternalRecognitionRequiredException : Exception {
+		public ExternalRecognitionRequiredException() {
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace WeldeRia.MK.Ocr.Model
+{
+    public enum FindMethod
+    {
+        ByKey,
+        ByPattern,
+        ByLocation,
+        ByText,
+    }
+}

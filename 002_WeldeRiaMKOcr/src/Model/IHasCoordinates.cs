@@ -1,0 +1,7 @@
+namespace WeldeRia.MK.Ocr.Model
+{
+    public interface IHasCoordinates // interface
+    {
+        OcrRectangle Location { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeldeRia.MK.Ocr.Model
+{
+    interface IHasText : IHasCoordinates // interface
+    {
+        string Text { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace WeldeRia.MK.Ocr
+{
+    public enum PageHandling
+    {
+        Ask,
+        OneDocument,
+        OneDocumentPerPage
+    }
+}

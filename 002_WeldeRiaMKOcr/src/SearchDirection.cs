@@ -1,0 +1,8 @@
+namespace WeldeRia.MK.Ocr
+{
+    public enum SearchDirection
+    {
+        Any,
+        Below
+    }
+}
