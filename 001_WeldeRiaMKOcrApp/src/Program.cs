@@ -58,10 +58,10 @@ namespace WeldeRia.MK.Ocr.App
                     switch (arguments.PageHandling)
                     {
                         case "*":
-                            api.Options.PageHandling = PageHandling.Full;
+                            api.Options.PageHandling = PageHandling.OneDocumentPerPage;
                             break;
                         case "1":
-                            api.Options.PageHandling = PageHandling.First;
+                            api.Options.PageHandling = PageHandling.OneDocument;
                             break;
                     }
                 }

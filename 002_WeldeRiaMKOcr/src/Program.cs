@@ -1,9 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using WeldeRia.MK.Ocr.Proxy.Generic;
-using WeldeRia.MK.Ocr.Proxy.Generic.Model;
-using WeldeRia.MK.Ocr.Proxy.MK;
 
 namespace WeldeRia.MK.Ocr
 {
@@ -59,10 +56,10 @@ namespace WeldeRia.MK.Ocr
                     switch (arguments.PageHandling)
                     {
                         case "*":
-                            api.Options.PageHandling = PageHandling.All;
+                            api.Options.PageHandling = PageHandling.OneDocumentPerPage;
                             break;
                         case "1":
-                            api.Options.PageHandling = PageHandling.Fisrt;
+                            api.Options.PageHandling = PageHandling.OneDocument;
                             break;
                     }
                 }
@@ -70,7 +67,7 @@ namespace WeldeRia.MK.Ocr
                 api.DataFolder = arguments.DataFolder;
                 api.Options.Diagnostics = arguments.Diagnostic;
 
-                api.Login(string.Empty, arguments.Password);
+                api.Login(arguments.Password);
                 var ledgerEntries = api.Recognize(arguments.Input, arguments.Nip, arguments.Uid);
 
                 var result = new StringBuilder();
