@@ -11,6 +11,23 @@ namespace WeldeRia.MK.Ocr.Tests
             return new OcrParser().Parse(new OcrResult { Text = text, PdfText = "" }, "111-111-11-11");
         }
 
+        /// <summary>
+        /// BRUTTO of a page whose words lie at the given places, with no text to read by key.
+        /// </summary>
+        static string Amount(params (string Text, int X, int Y, int Width, int Height)[] words)
+        {
+            var line = new OcrLine();
+            foreach (var word in words)
+                line.Words.Add(new OcrWord { Text = word.Text, Location = new OcrRectangle(word.X, word.Y, word.Width, word.Height) });
+            var paragraph = new OcrParagraph();
+            paragraph.Lines.Add(line);
+            var page = new OcrPage();
+            page.Paragraphs.Add(paragraph);
+            var ocrResult = new OcrResult { Text = "", PdfText = "" };
+            ocrResult.Pages.Add(page);
+            return (string)new OcrParser().Parse(ocrResult, "111-111-11-11")["BRUTTO"];
+        }
+
         [Fact]
         public void SellersNipIsTheMostFrequentOtherThanTheOwners()
         {
@@ -18,6 +35,17 @@ namespace WeldeRia.MK.Ocr.Tests
                 + "Odbiorca NIP 123-456-78-90\nSprzedawca NIP 526-025-02-74\nNIP 5260250274");
 
             Assert.Equal("5260250274", entry["NIP"]);
+        }
+
+        [Fact]
+        public void AmountIsTheValueNearestToItsKey()
+        {
+            // Below a short key, 20 away, under a wide value that starts left of the key.
+            Assert.Equal("1230.00", Amount(("Razem", 200, 100, 40, 20), ("1230,00", 100, 140, 200, 20), ("30,00", 270, 100, 60, 20)));
+            // Right of the key, 20 away; the value on its left is 41 away.
+            Assert.Equal("1230.00", Amount(("Razem", 300, 100, 100, 20), ("100,00", 199, 102, 60, 20), ("1230,00", 420, 100, 80, 20)));
+            // Right of the key, 30 away, in a tall font that starts above the key.
+            Assert.Equal("1230.00", Amount(("Razem", 100, 110, 100, 20), ("1230,00", 230, 60, 200, 90), ("0,00", 100, 163, 80, 20)));
         }
 
         [Fact]

@@ -33,6 +33,15 @@ namespace WeldeRia.MK.Ocr.Tests
         }
 
         [Fact]
+        public void EachProgramWithASwitchLackingItsValueReturns1()
+        {
+            var input = Path.Combine(folder, "invoice.png");
+
+            Assert.Equal(1, App("-n", "1111111111", "-i", input, "-o", "out.txt", "-p", "a;b", "-f"));
+            Assert.Equal(1, Helpers.Run(WeldeRia.MK.Ocr.Program.Main, "-n", "1111111111", "-i", input, "-o", "out.txt", "-p", "a;b", "-f"));
+        }
+
+        [Fact]
         public void InvoiceImageGivesItsLedgerFieldsInBothPrograms()
         {
             var input = Path.Combine(folder, "invoice.png");

@@ -19,7 +19,16 @@ namespace WeldeRia.MK.Ocr.App
         public static Int32 Main(String[] args)
         {
             ArgumentsReader<Arguments> reader = new ArgumentsReader<Arguments>();
-            Arguments arguments = reader.Read(args);
+            Arguments arguments;
+            try
+            {
+                arguments = reader.Read(args);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Niepowodzenie", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return 1;
+            }
 
             // The checks stop at the first missing switch, so only one message appears even when
             // several are absent, and all of them share exit code 13.

@@ -203,17 +203,17 @@ namespace WeldeRia.MK.Ocr {
 				}
 			}
 			if ( ( rectangle2.X < rectangle.X && rectangle.X < rectangle2.X + rectangle2.Width ) || //
-				( rectangle.X < rectangle2.X && rectangle2.X < rectangle.X + rectangle2.Width ) ) {
+				( rectangle.X < rectangle2.X && rectangle2.X < rectangle.X + rectangle.Width ) ) {
 				distance = Math.Min( Math.Abs( rectangle.Y - rectangle2.Y ), distance );
-				distance = Math.Min( Math.Abs( rectangle.Y - rectangle2.Y + rectangle2.Height ), distance );
-				distance = Math.Min( Math.Abs( rectangle.Y + rectangle2.Height - rectangle2.Y + rectangle2.Height ), distance );
+				distance = Math.Min( Math.Abs( rectangle.Y - ( rectangle2.Y + rectangle2.Height ) ), distance );
+				distance = Math.Min( Math.Abs( rectangle.Y + rectangle.Height - ( rectangle2.Y + rectangle2.Height ) ), distance );
 				distance = Math.Min( Math.Abs( rectangle.Y + rectangle.Height - rectangle2.Y ), distance );
 			}
 			if ( ( rectangle2.Y < rectangle.Y && rectangle.Y < rectangle2.Y + rectangle2.Height ) || //
-				( rectangle.Y < rectangle2.Y && rectangle2.Y < rectangle.Y + rectangle2.Height ) ) {
+				( rectangle.Y < rectangle2.Y && rectangle2.Y < rectangle.Y + rectangle.Height ) ) {
 				distance = Math.Min( Math.Abs( rectangle.X - rectangle2.X ), distance );
-				distance = Math.Min( Math.Abs( rectangle.X - rectangle2.X + rectangle2.Width ), distance );
-				distance = Math.Min( Math.Abs( rectangle.X + rectangle2.Width - rectangle2.X + rectangle2.Width ), distance );
+				distance = Math.Min( Math.Abs( rectangle.X - ( rectangle2.X + rectangle2.Width ) ), distance );
+				distance = Math.Min( Math.Abs( rectangle.X + rectangle.Width - ( rectangle2.X + rectangle2.Width ) ), distance );
 				distance = Math.Min( Math.Abs( rectangle.X + rectangle.Width - rectangle2.X ), distance );
 			}
 			return distance;

@@ -617,9 +617,10 @@ namespace WeldeRia.MK.Ocr
       return true;
     }
 
+    private static readonly Random random = new Random();
+
     public static string RandomString(this string chars, int length)
     {
-      Random random = new Random(DateTime.Now.Millisecond);
 	    return new string(Enumerable.Repeat(chars, length).Select(s => s[random.Next(s.Length)]).ToArray());
     }
 
@@ -630,7 +631,7 @@ namespace WeldeRia.MK.Ocr
 
     public static string ReplaceIgnoreCase(this string @string, string oldValue, string newValue)
     {
-		  return Regex.Replace(@string, oldValue, newValue, RegexOptions.IgnoreCase);
+		  return Regex.Replace(@string, Regex.Escape(oldValue), newValue, RegexOptions.IgnoreCase);
     }
   }
 }

@@ -21,7 +21,16 @@ namespace WeldeRia.MK.Ocr
         public static int Main(string[] args)
         {
             var reader = new ArgumentsReader<Arguments>();
-            var arguments = reader.Read(args);
+            Arguments arguments;
+            try
+            {
+                arguments = reader.Read(args);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Niepowodzenie", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return 1;
+            }
 
             if (string.IsNullOrEmpty(arguments.Input))
             {
