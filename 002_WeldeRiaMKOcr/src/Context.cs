@@ -249,7 +249,7 @@ namespace WeldeRia.MK.Ocr {
 						var other = source[j];
 						if (other == null || other.Location == null) continue;
 
-						// jeÅ¼eli duplikat, zostawiamy tylko pierwszy raz
+						// jeżeli duplikat, zostawiamy tylko pierwszy raz
 						if (other.Location.Equals(candidate.Location))
 						{
 							if (j < i)
@@ -257,7 +257,7 @@ namespace WeldeRia.MK.Ocr {
 							continue;
 						}
 
-						// jeÅ¼eli bieÅ¼Ä…cy nie dodaje nic â€” czyli jest zawarty w ktÃ³rymkolwiek â€” odrzucamy go
+						// jeżeli bieżący nie dodaje nic — czyli jest zawarty w którymkolwiek — odrzucamy go
 						if (other.Location.ContainsInside(candidate.Location))
 							return false;
 					}
