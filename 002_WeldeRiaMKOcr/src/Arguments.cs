@@ -71,9 +71,9 @@ namespace WeldeRia.MK.Ocr
             {
                 foreach (var propertyInfo in properties)
                 {
-                    var attribrutes = propertyInfo.GetCustomAttributes(typeof (ArgumentAttribute), true).OfType<ArgumentAttribute>().ToList();
+                    var attributes = propertyInfo.GetCustomAttributes(typeof (ArgumentAttribute), true).OfType<ArgumentAttribute>().ToList();
 
-                    foreach (var argumentAttribute in attribrutes)
+                    foreach (var argumentAttribute in attributes)
                     {
                         switch (propertyInfo.PropertyType.Name)
                         {

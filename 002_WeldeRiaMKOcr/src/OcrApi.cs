@@ -51,9 +51,9 @@ namespace WeldeRia.MK.Ocr
         {
             List<LedgerEntry> entries = new List<LedgerEntry>();
 
-            OcrResult[] _dlist = ocrService.Recognize(fileName, Options);
+            OcrResult[] ocrResults = ocrService.Recognize(fileName, Options);
 
-            foreach (var o in _dlist)
+            foreach (var o in ocrResults)
             {
                 var entry = ocrParser.Parse(o, nip);
                 //NOTE this is hack to provide unique ID for for there are no such field generated from file's name

@@ -90,7 +90,7 @@ namespace WeldeRia.MK.Ocr.Model
             return this.X < ocrPage.Location.Width / 2 && this.X + this.Width < ocrPage.Location.Width / 2;
         }
 
-        internal bool IsOnRigthSide(OcrPage ocrPage)
+        internal bool IsOnRightSide(OcrPage ocrPage)
         {
             return this.X > ocrPage.Location.Width / 2 && this.X + this.Width > ocrPage.Location.Width / 2;
         }
