@@ -130,7 +130,7 @@ namespace WeldeRia.MK.Ocr.App
                 }
                 else
                 {
-                    MessageBox.Show(ex.Message.ToString(), "Niepowodzenie", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(ex.Message, "Niepowodzenie", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
 
                 return 1;

@@ -85,8 +85,7 @@ namespace WeldeRia.MK.Ocr {
 				if ( !found )
 					tmpList.Add( outputList[i] );
 			}
-			outputList = tmpList;
-			return outputList;
+			return tmpList;
 		}
 
 		public Context( OcrResult ocrResult, IEnumerable<T> list ) {
@@ -103,10 +102,9 @@ namespace WeldeRia.MK.Ocr {
 				foreach ( var valueQualifier in valueQualifiers ) {
 					var result = subContext.FindClosest( valueQualifier.Word, 400.0, SearchDirection.Any, false, 150 );
 					if ( result.List.Any( ) ) {
-						IList<Candidate> tmp = result.List.OfType<Candidate>( ).ToList( );
-						foreach ( var candidate2 in tmp ) {
-							candidate2.ScoreModifier = valueQualifier.ScoreModifier;
-							candidates.Add( candidate2 );
+						foreach ( var candidate in result.List ) {
+							candidate.ScoreModifier = valueQualifier.ScoreModifier;
+							candidates.Add( candidate );
 						}
 					}
 				}
@@ -115,8 +113,7 @@ namespace WeldeRia.MK.Ocr {
 		}
 
 		public Context<OcrRectangle> FindByLocation( IList<string> qualifiers ) {
-			var context = new Context<OcrRectangle>( this.OcrResult, this.FindByLocationRectangles( qualifiers ) );
-			return context;
+			return new Context<OcrRectangle>( this.OcrResult, this.FindByLocationRectangles( qualifiers ) );
 		}
 
 		public Context<Candidate> FindClosest( string valueQualifier, double distanceThreshold, //

@@ -109,7 +109,7 @@ namespace WeldeRia.MK.Ocr
                 }
                 else
                 {
-                    MessageBox.Show(ex.Message.ToString(), "Niepowodzenie", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(ex.Message, "Niepowodzenie", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 return 1;
             }

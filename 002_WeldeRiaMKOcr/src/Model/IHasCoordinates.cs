@@ -1,6 +1,6 @@
 namespace WeldeRia.MK.Ocr.Model
 {
-    public interface IHasCoordinates // interface
+    public interface IHasCoordinates
     {
         OcrRectangle Location { get; }
     }

@@ -1,6 +1,6 @@
 namespace WeldeRia.MK.Ocr.Model
 {
-    interface IHasText : IHasCoordinates // interface
+    interface IHasText : IHasCoordinates
     {
         string Text { get; }
     }
