@@ -117,7 +117,7 @@ namespace WeldeRia.MK.Ocr {
 		}
 
 		public Context<Candidate> FindClosest( string valueQualifier, double distanceThreshold, //
-			SearchDirection searchDirection, bool includeLines, double horizontalThreshhold = 150 ) {
+			SearchDirection searchDirection, bool includeLines, double horizontalThreshold = 150 ) {
 			var candidates = new List<Candidate>( );
 			foreach ( var anyObject in this.List ) {
 				var regex = new Regex( valueQualifier, RegexOptions.IgnoreCase );
@@ -125,10 +125,10 @@ namespace WeldeRia.MK.Ocr {
 					foreach ( var paragraph in page.Paragraphs ) {
 						foreach ( var ocrLine in paragraph.Lines ) {
 							foreach ( var ocrWord in ocrLine.Words ) {
-								this.FindClosest( candidates, anyObject, regex, ocrWord, distanceThreshold, searchDirection, horizontalThreshhold );
+								this.FindClosest( candidates, anyObject, regex, ocrWord, distanceThreshold, searchDirection, horizontalThreshold );
 							}
 							if ( includeLines ) {
-								this.FindClosest( candidates, anyObject, regex, ocrLine, distanceThreshold, searchDirection, horizontalThreshhold );
+								this.FindClosest( candidates, anyObject, regex, ocrLine, distanceThreshold, searchDirection, horizontalThreshold );
 							}
 						}
 					}
@@ -144,7 +144,7 @@ namespace WeldeRia.MK.Ocr {
 		}
 
 		private void FindClosest( List<Candidate> candidates, T anyObject, Regex regex, IHasText content, //
-			double distanceThreshold, SearchDirection searchDirection, double horizontalThreshhold ) {
+			double distanceThreshold, SearchDirection searchDirection, double horizontalThreshold ) {
 			MatchCollection matches = regex.Matches( content.Text );
 			foreach ( Match match in matches ) {
 				if ( content.Location.Text != content.Text ) {
@@ -155,7 +155,7 @@ namespace WeldeRia.MK.Ocr {
 					continue;
 				}
 
-				if ( searchDirection == SearchDirection.Below && content.Location.X + horizontalThreshhold < anyObject.Location.X ) {
+				if ( searchDirection == SearchDirection.Below && content.Location.X + horizontalThreshold < anyObject.Location.X ) {
 					continue;
 				}
 

@@ -266,29 +266,29 @@ namespace WeldeRia.MK.Ocr
 
     internal static DateTime? TryParseDate( string value )
     {
-      var delimitters = new[] { "-", "/", "." };
+      var delimiters = new[] { "-", "/", "." };
       if( string.IsNullOrEmpty( value ) )
       {
         return null;
       }
 
-      foreach( var delimitter in delimitters ){
-	      if( DateTime.TryParseExact( value, "yyyy" + delimitter + "MM" + delimitter + "dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var result ) )
+      foreach( var delimiter in delimiters ){
+	      if( DateTime.TryParseExact( value, "yyyy" + delimiter + "MM" + delimiter + "dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var result ) )
 	      {
 	        return result;
 	      }
 
-	      if( DateTime.TryParseExact( value, "yy" + delimitter + "MM" + delimitter + "dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result ) )
+	      if( DateTime.TryParseExact( value, "yy" + delimiter + "MM" + delimiter + "dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result ) )
 	      {
 	        return result;
 	      }
 
-	      if( DateTime.TryParseExact( value, "dd" + delimitter + "MM" + delimitter + "yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result ) )
+	      if( DateTime.TryParseExact( value, "dd" + delimiter + "MM" + delimiter + "yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result ) )
 	      {
 	        return result;
 	      }
 
-	      if( DateTime.TryParseExact( value, "dd" + delimitter + "MM" + delimitter + "yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result ) )
+	      if( DateTime.TryParseExact( value, "dd" + delimiter + "MM" + delimiter + "yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out result ) )
 	      {
 	        return result;
 	      }
